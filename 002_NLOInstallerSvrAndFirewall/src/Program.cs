@@ -32,21 +32,23 @@ namespace NLOInstallerSvrAndFirewall
 
         static string RunCommandLine(string command_text)
         {
-            Process p = new Process();
-            p.StartInfo.FileName = "cmd.exe";
-            p.StartInfo.RedirectStandardInput = true;
-            p.StartInfo.RedirectStandardOutput = true;
-            p.StartInfo.CreateNoWindow = true;
-            p.StartInfo.UseShellExecute = false;
-            p.StartInfo.Arguments = command_text;
-            p.Start();
-            p.StandardInput.Flush();
-            // Closing stdin keeps cmd from waiting for input after /C runs the command.
-            p.StandardInput.Close();
-            string data = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            DoLog(data);
-            return data;
+            using (Process p = new Process())
+            {
+                p.StartInfo.FileName = "cmd.exe";
+                p.StartInfo.RedirectStandardInput = true;
+                p.StartInfo.RedirectStandardOutput = true;
+                p.StartInfo.CreateNoWindow = true;
+                p.StartInfo.UseShellExecute = false;
+                p.StartInfo.Arguments = command_text;
+                p.Start();
+                p.StandardInput.Flush();
+                // Closing stdin keeps cmd from waiting for input after /C runs the command.
+                p.StandardInput.Close();
+                string data = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                DoLog(data);
+                return data;
+            }
         }
         static void InstallFirewallRule(string rlm_server)
         {
@@ -101,6 +103,7 @@ namespace NLOInstallerSvrAndFirewall
                 {
                     service.Start();
                     Thread.Sleep(100);
+                    service.Refresh();
                     status = service.Status;
                 }
             }
@@ -155,12 +158,15 @@ namespace NLOInstallerSvrAndFirewall
                 if (status != ServiceControllerStatus.Running)
                     return;
                 uint try_count = 0;
-                // Stop is retried until the status reads stopped or 30 attempts pass, so the loop
-                // can end with the service still in stop pending.
+                // Stop is sent while the status reads running, and the status is polled until it
+                // reads stopped or 30 attempts pass, so the loop can end with the service still in
+                // stop pending.
                 while (try_count++ < 30 && status != ServiceControllerStatus.Stopped)
                 {
-                    service.Stop();
+                    if (status == ServiceControllerStatus.Running)
+                        service.Stop();
                     Thread.Sleep(100);
+                    service.Refresh();
                     status = service.Status;
                 }
             }

@@ -1,8 +1,10 @@
 // Stand-in for System.ServiceProcess.ServiceController on a machine without the Windows service
 // manager. The services are the subkeys of HKLM\SYSTEM\CurrentControlSet\Services in the
 // registry, where `sc create` (Cmd.cs) makes them. Start and Stop launch nothing: they record the
-// status in the service's key, where Status reads it back. Mono's registry keeps key names in
-// lower case, so sc create also records the name as it was given, and ServiceName reads that.
+// status in the service's key, and throw, as the service manager does, when the service is
+// already running or stopped. Status is the one read when the controller was made or last
+// refreshed. Mono's registry keeps key names in lower case, so sc create also records the name as
+// it was given, and ServiceName reads that.
 using System.Linq;
 using Microsoft.Win32;
 
@@ -24,20 +26,25 @@ namespace System.ServiceProcess
         private ServiceController(string serviceName)
         {
             ServiceName = serviceName;
+            Refresh();
         }
 
         public string ServiceName { get; }
 
-        public ServiceControllerStatus Status
+        public ServiceControllerStatus Status { get; private set; }
+
+        public void Refresh()
         {
-            get
+            using (var key = OpenServiceKey(false))
             {
-                using (var key = OpenServiceKey(false))
-                {
-                    return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus),
-                        (string)key.GetValue(StatusValue, nameof(ServiceControllerStatus.Stopped)));
-                }
+                Status = Read(key);
             }
+        }
+
+        private static ServiceControllerStatus Read(RegistryKey key)
+        {
+            return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus),
+                (string)key.GetValue(StatusValue, nameof(ServiceControllerStatus.Stopped)));
         }
 
         public static ServiceController[] GetServices()
@@ -59,18 +66,23 @@ namespace System.ServiceProcess
 
         public void Start()
         {
-            Record(ServiceControllerStatus.Running);
+            Record(ServiceControllerStatus.Running, "start");
         }
 
         public void Stop()
         {
-            Record(ServiceControllerStatus.Stopped);
+            Record(ServiceControllerStatus.Stopped, "stop");
         }
 
-        private void Record(ServiceControllerStatus status)
+        private void Record(ServiceControllerStatus status, string verb)
         {
             using (var key = OpenServiceKey(true))
             {
+                if (Read(key) == status)
+                {
+                    throw new InvalidOperationException("Cannot " + verb + " " + ServiceName + " service on computer '.'.");
+                }
+
                 key.SetValue(StatusValue, status.ToString());
             }
         }

@@ -83,8 +83,9 @@ public sealed class InstallerTests : IDisposable
     }
 
     [Fact]
-    public void Command2RemovesTheService()
+    public void Command2RemovesTheRunningService()
     {
+        Install("3", "/" + server);
         Install("3", "/" + server);
 
         Install("2");
