@@ -315,6 +315,13 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
+    public static extern unsafe int strncpy_s(sbyte* p0, uint p1, sbyte* p2, uint p3);
+
+    // strncpy_s's count that copies as much as fits.
+    internal const uint _TRUNCATE = uint.MaxValue;
+
+    [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+    [SuppressUnmanagedCodeSecurity]
     public static extern unsafe void us(void* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
@@ -1939,14 +1946,14 @@ internal partial class Module1
         }
         catch (System.Net.Mail.SmtpException ex2)
         {
-            // The message is converted to ANSI in unmanaged memory so that strcpy_s can copy it
-            // into the caller's char buffer. errStringMaxLen is the whole buffer size, terminator
-            // included. The temporary is freed whether or not errString is present.
+            // The message is converted to ANSI in unmanaged memory so that strncpy_s can copy it
+            // into the caller's char buffer, cut to fit. errStringMaxLen is the whole buffer size,
+            // terminator included. The temporary is freed whether or not errString is present.
             var ptr = Marshal.StringToHGlobalAnsi(ex2.Message);
             var ptr2 = (sbyte*)ptr.ToPointer();
             if (errString != null)
             {
-                strcpy_s(errString, (uint)errStringMaxLen, ptr2);
+                strncpy_s(errString, (uint)errStringMaxLen, ptr2, _TRUNCATE);
             }
 
             Marshal.FreeHGlobal((IntPtr)ptr2);
@@ -1958,7 +1965,7 @@ internal partial class Module1
             var ptr3 = (sbyte*)ptr.ToPointer();
             if (errString != null)
             {
-                strcpy_s(errString, (uint)errStringMaxLen, ptr3);
+                strncpy_s(errString, (uint)errStringMaxLen, ptr3, _TRUNCATE);
             }
 
             Marshal.FreeHGlobal((IntPtr)ptr3);

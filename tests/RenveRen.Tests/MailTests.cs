@@ -123,11 +123,27 @@ public unsafe class MailTests(MailServerFixture mail) : IClassFixture<MailServer
         Assert.Equal(before, mail.Messages().Length);
     }
 
+    private static sbyte* Ansi(string text) => (sbyte*)Marshal.StringToHGlobalAnsi(text);
+
+    [Fact]
+    public void AnErrorLongerThanErrStringIsCutToFit()
+    {
+        var errString = stackalloc sbyte[16];
+        var request = new Module1.GLMUTSendMail
+        {
+            cmdcode = 1, smtp_port = mail.Port, mailserver = Ansi("localhost"), smtp_acct = Ansi(MailServerFixture.User),
+            smtp_pass = Ansi(MailServerFixture.Password), from_address = Ansi("not an address"), to_address = Ansi("to@example.com"),
+            subject = Ansi("s"), body = Ansi("b"), errString = errString, errStringMaxLen = 16,
+        };
+
+        Assert.Equal(0, Module1.UtilityProc(1, &request, null));
+        Assert.Equal((-4, "The specified s"), (request.mailsent_ok, new string(errString)));
+    }
+
     [Fact]
     public void UtilityProc1SendsNothingWithoutCmdcode1()
     {
         var before = mail.Messages().Length;
-        static sbyte* Ansi(string text) => (sbyte*)Marshal.StringToHGlobalAnsi(text);
         var request = new Module1.GLMUTSendMail
         {
             cmdcode = 0, smtp_port = mail.Port, mailsent_ok = 7, mailserver = Ansi("localhost"),
