@@ -1938,10 +1938,15 @@ internal partial class Module1
             }
             else
             {
-                // The addresses and text here are fixed placeholders. This branch runs only when
-                // body is null, which is how UtilityProc command 0 checks a login. Any SMTP
-                // failure on this send also comes back as -4.
-                smtpClient.Send("dum1@dum1.com", "dum2@dum2.com", "foo", "foo");
+                // This branch runs only when body is null, which is how UtilityProc command 0
+                // checks a login: it connects, starts TLS and logs in, and sends no mail. Any
+                // failure here also comes back as -4.
+                using (var loginClient = new MailKit.Net.Smtp.SmtpClient())
+                {
+                    loginClient.Connect(new string(smtpHost), smtpPort, MailKit.Security.SecureSocketOptions.StartTls);
+                    loginClient.Authenticate(new string(smtpUser), new string(smtpPassword));
+                    loginClient.Disconnect(true);
+                }
             }
         }
         catch (System.Net.Mail.SmtpException ex2)
@@ -1983,7 +1988,8 @@ internal partial class Module1
             }
         }
 
-        // result stays 0 only when Send returned without throwing.
+        smtpClient.Dispose();
+        // result stays 0 only when the send or the login check returned without throwing.
         return result;
     }
 

@@ -80,14 +80,16 @@ public unsafe class MailTests(MailServerFixture mail) : IClassFixture<MailServer
             "from@example.com", "to@example.com", "Quarterly report", "See the attached file." }.Concat(attachment).ToArray();
 
     [Fact]
-    public void UtilityProc0ChecksTheLogin()
+    public void UtilityProc0ChecksTheLoginAndSendsNothing()
     {
+        var before = mail.Messages().Length;
         var good = mail.Example("check", "localhost", mail.Port.ToString(), MailServerFixture.User, MailServerFixture.Password);
         Assert.Equal(("0", "1", ""), (good["return"], good["mailserver_ok"], good["errString"]));
+        Assert.Equal(before, mail.Messages().Length);
 
         var wrong = mail.Example("check", "localhost", mail.Port.ToString(), MailServerFixture.User, "wrong");
         Assert.Equal(("0", "0"), (wrong["return"], wrong["mailserver_ok"]));
-        Assert.Contains("authentication required", wrong["errString"]);
+        Assert.StartsWith("535: authentication failed", wrong["errString"]);
     }
 
     [Fact]
