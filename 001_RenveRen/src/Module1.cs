@@ -83,11 +83,11 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void ss(string p0, Exception p1);
+    public static extern void ThrowModuleLoadException(string p0, Exception p1);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void ss(string p0);
+    public static extern void ThrowModuleLoadException(string p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -95,11 +95,11 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void su(Exception p0, Exception p1);
+    public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void sv(EventHandler p0);
+    public static extern void RegisterModuleUninitializer(EventHandler p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -299,11 +299,11 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int up(CWinApp* p0);
+    public static extern unsafe int WinAppInitInstance(CWinApp* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void uq(CWinApp* p0);
+    public static extern unsafe void WinAppDestroy(CWinApp* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -322,7 +322,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void us(void* p0);
+    public static extern unsafe void DeleteArray(void* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -350,7 +350,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe int ux(ATL.CStringT* p0, sbyte* p1);
+    public static extern unsafe int StringCompare(ATL.CStringT* p0, sbyte* p1);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -394,7 +394,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ATL.CStringT* vc(ATL.CStringT* p0, sbyte* p1);
+    public static extern unsafe ATL.CStringT* StringAssign(ATL.CStringT* p0, sbyte* p1);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -402,7 +402,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* vd(uint p0);
+    public static extern unsafe void* NewArray(uint p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -414,7 +414,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* vf(ATL.CSimpleStringT* p0);
+    public static extern unsafe sbyte* StringGet(ATL.CSimpleStringT* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -467,7 +467,7 @@ internal partial class Module1
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    public static extern unsafe bool vi(ATL.CSimpleStringT* p0);
+    public static extern unsafe bool StringIsEmpty(ATL.CSimpleStringT* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -519,7 +519,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe ATL.CStringT* vc(ATL.CStringT* p0, ATL.CStringT* p1);
+    public static extern unsafe ATL.CStringT* StringAssign(ATL.CStringT* p0, ATL.CStringT* p1);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -583,7 +583,7 @@ internal partial class Module1
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void vq(CCmdTarget* p0);
+    public static extern unsafe void BeginWaitCursor(CCmdTarget* p0);
 
     [DllImport("*", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -659,7 +659,7 @@ internal partial class Module1
 
     internal static unsafe int SetContactProperty(CMAPIContact* p, ATL.CStringT* str, uint nProperty)
     {
-        var num = SetContactProperty(p, vf((ATL.CSimpleStringT*)str), nProperty);
+        var num = SetContactProperty(p, StringGet((ATL.CSimpleStringT*)str), nProperty);
         return num;
     }
 
@@ -804,7 +804,7 @@ internal partial class Module1
     {
         // Stored before the registration so that a failure in it is reported with this text.
         StringRootAssign((StringGcRoot*)p, "The C++ module failed to load during registration for the unload events.\n");
-        sv(new EventHandler(DomainUnload));
+        RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
 
     internal static void UninitializeAppDomain()
@@ -867,8 +867,8 @@ internal partial class Module1
         catch (Exception ex)
         {
             // An exception from the cleanup is caught so the original failure is not lost. Both
-            // exceptions go to su.
-            su(innerException, ex);
+            // exceptions go to ThrowNestedModuleLoadException.
+            ThrowNestedModuleLoadException(innerException, ex);
         }
     }
 
@@ -906,8 +906,8 @@ internal partial class Module1
             }
 
             // The reported text is whatever was last stored in the root, and it is passed with the
-            // exception to ss.
-            ss(StringRootGet((StringGcRoot*)p), ex);
+            // exception to ThrowModuleLoadException.
+            ThrowModuleLoadException(StringRootGet((StringGcRoot*)p), ex);
         }
     }
 
@@ -1159,18 +1159,18 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Returns 1 whatever up returns.
+    /// Returns 1 whatever WinAppInitInstance returns.
     /// </summary>
     internal static unsafe int InitInstance(CRenveRenApp* p)
     {
-        up((CWinApp*)p);
+        WinAppInitInstance((CWinApp*)p);
         var num = 1;
         return num;
     }
 
     internal static unsafe void DestroyApp(CRenveRenApp* p)
     {
-        uq((CWinApp*)p);
+        WinAppDestroy((CWinApp*)p);
     }
 
     /// <summary>
@@ -1346,7 +1346,7 @@ internal partial class Module1
     {
         if (*(int*)((nint)p + 12) != 0)
         {
-            us(*(void**)((nint)p + 16));
+            DeleteArray(*(void**)((nint)p + 16));
         }
 
         *(int*)((nint)p + 16) = 0;
@@ -1355,7 +1355,7 @@ internal partial class Module1
             *(int*)((nint)p + 12) = *(int*)pEntry;
             if (*(int*)((nint)p + 12) != 0)
             {
-                var ptr = (byte*)vd((uint)(*(int*)((nint)p + 12)));
+                var ptr = (byte*)NewArray((uint)(*(int*)((nint)p + 12)));
                 *(byte**)((nint)p + 16) = ptr;
                 // The bytes are copied into a new buffer, so the caller may free pEntry
                 // afterwards.
@@ -1525,7 +1525,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool StringEquals(ATL.CStringT* str1, sbyte* psz2)
     {
-        var flag = ux(str1, psz2) == 0;
+        var flag = StringCompare(str1, psz2) == 0;
         return flag;
     }
 
@@ -1676,7 +1676,7 @@ internal partial class Module1
     {
         if (*(int*)((nint)p + 40) != 0)
         {
-            us(*(void**)((nint)p + 44));
+            DeleteArray(*(void**)((nint)p + 44));
         }
 
         *(int*)((nint)p + 44) = 0;
@@ -1685,7 +1685,7 @@ internal partial class Module1
             *(int*)((nint)p + 40) = *(int*)pEntryID;
             if (*(int*)((nint)p + 40) != 0)
             {
-                var ptr = (byte*)vd((uint)(*(int*)((nint)p + 40)));
+                var ptr = (byte*)NewArray((uint)(*(int*)((nint)p + 40)));
                 *(byte**)((nint)p + 44) = ptr;
                 memcpy(*(void**)((nint)p + 44), *(void**)((nint)pEntryID + 4), (uint)(*(int*)((nint)p + 40)));
             }
@@ -1698,12 +1698,12 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetAttachment(CMAPIMessage* p)
     {
-        if (vi((ATL.CSimpleStringT*)((nint)p + 16)))
+        if (StringIsEmpty((ATL.CSimpleStringT*)((nint)p + 16)))
         {
             LoadAttachmentName(p);
         }
 
-        var result = vf((ATL.CSimpleStringT*)((nint)p + 16));
+        var result = StringGet((ATL.CSimpleStringT*)((nint)p + 16));
         return result;
     }
 
@@ -1713,11 +1713,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CMAPIMessage* Assign(CMAPIMessage* p, CMAPIMessage* message)
     {
-        vc((ATL.CStringT*)((nint)p + 4), (ATL.CStringT*)((nint)message + 4));
-        vc((ATL.CStringT*)((nint)p + 8), (ATL.CStringT*)((nint)message + 8));
-        vc((ATL.CStringT*)((nint)p + 12), (ATL.CStringT*)((nint)message + 12));
-        vc((ATL.CStringT*)((nint)p + 16), (ATL.CStringT*)((nint)message + 16));
-        vc((ATL.CStringT*)((nint)p + 20), (ATL.CStringT*)((nint)message + 20));
+        StringAssign((ATL.CStringT*)((nint)p + 4), (ATL.CStringT*)((nint)message + 4));
+        StringAssign((ATL.CStringT*)((nint)p + 8), (ATL.CStringT*)((nint)message + 8));
+        StringAssign((ATL.CStringT*)((nint)p + 12), (ATL.CStringT*)((nint)message + 12));
+        StringAssign((ATL.CStringT*)((nint)p + 16), (ATL.CStringT*)((nint)message + 16));
+        StringAssign((ATL.CStringT*)((nint)p + 20), (ATL.CStringT*)((nint)message + 20));
         *(int*)((nint)p + 36) = *(int*)((nint)message + 36);
         SetEntryId(p, GetEntryId(message));
         var result = p;
@@ -1726,7 +1726,7 @@ internal partial class Module1
 
     /// <summary>
     /// Two messages match only when both have non-empty entry ids of the same length and bytes, and
-    /// ux returns 0 for their strings at +12. Two messages without entry ids never match.
+    /// StringCompare returns 0 for their strings at +12. Two messages without entry ids never match.
     /// </summary>
     internal static unsafe int IsEqual(CMAPIMessage* p, CMAPIMessage* message)
     {
@@ -1735,7 +1735,7 @@ internal partial class Module1
             memcmp(*(void**)((nint)p + 44), *(void**)((nint)message + 44), (uint)(*(int*)((nint)p + 40))) == 0)
         {
             int num;
-            if (ux((ATL.CStringT*)((nint)p + 12), vf((ATL.CSimpleStringT*)((nint)message + 12))) == 0)
+            if (StringCompare((ATL.CStringT*)((nint)p + 12), StringGet((ATL.CSimpleStringT*)((nint)message + 12))) == 0)
             {
                 num = 1;
             }
@@ -1790,7 +1790,7 @@ internal partial class Module1
 
     internal static unsafe void SetText(CIMapi* p, sbyte* text)
     {
-        vc((ATL.CStringT*)((nint)p + 76), text);
+        StringAssign((ATL.CStringT*)((nint)p + 76), text);
     }
 
     /// <summary>
@@ -1828,7 +1828,7 @@ internal partial class Module1
 
     internal static unsafe CWaitCursor* WaitCursorConstruct(CWaitCursor* p)
     {
-        vq((CCmdTarget*)AfxGetApp());
+        BeginWaitCursor((CCmdTarget*)AfxGetApp());
         return p;
     }
 
