@@ -9,7 +9,6 @@ using System.Threading;
 using CrtImplementationDetails;
 
 namespace RenveRen;
-using RenveRen;
 
 internal partial class Module1
 {
@@ -659,8 +658,7 @@ internal partial class Module1
 
     internal static unsafe int SetContactProperty(CMAPIContact* p, ATL.CStringT* str, uint nProperty)
     {
-        var num = SetContactProperty(p, StringGet((ATL.CSimpleStringT*)str), nProperty);
-        return num;
+        return SetContactProperty(p, StringGet((ATL.CSimpleStringT*)str), nProperty);
     }
 
     /// <summary>
@@ -725,20 +723,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsOutsideLoaderLock()
     {
-        var flag = __native_dllmain_reason != uint.MaxValue;
-        if (!flag)
+        var dllMainReasonRecorded = __native_dllmain_reason != uint.MaxValue;
+        if (!dllMainReasonRecorded)
         {
             return true;
         }
 
-        var flag2 = __native_vcclrit_reason != uint.MaxValue;
-        if (flag2)
+        var vcclritReasonRecorded = __native_vcclrit_reason != uint.MaxValue;
+        if (vcclritReasonRecorded)
         {
             return true;
         }
 
-        var flag3 = __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
-        return flag3;
+        var neitherAttachNorDetach = __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
+        return neitherAttachNorDetach;
     }
 
     internal static unsafe int DoNothing(void* cookie)
@@ -979,7 +977,7 @@ internal partial class Module1
         if (LockHandle != null)
         {
             var value = new IntPtr(LockHandle);
-            return (ValueType?)GCHandle.FromIntPtr(value);
+            return GCHandle.FromIntPtr(value);
         }
 
         return null;
@@ -1071,9 +1069,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        var item = true;
         var result = 0;
-        if (AllocGlobalLock() == item)
+        if (AllocGlobalLock())
         {
             var intPtr = Marshal.AllocHGlobal(128);
             OnExitBegin = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
@@ -1092,8 +1089,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        var item = true;
-        if (AllocGlobalLock() == item)
+        if (AllocGlobalLock())
         {
             var intPtr = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
@@ -1133,17 +1129,11 @@ internal partial class Module1
     /// </summary>
     internal static string? GetNADs()
     {
-        string? text = null;
-        System.Net.NetworkInformation.IPGlobalProperties? iPGlobalProperties = null;
-        System.Net.NetworkInformation.NetworkInterface[]? array = null;
-        System.Net.NetworkInformation.NetworkInterface? networkInterface = null;
-        text = "";
-        iPGlobalProperties = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties();
-        array = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
-        var array2 = array;
-        for (var i = 0; i < array2.Length; i++)
+        var text = "";
+        var networkInterfaces = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
+        for (var i = 0; i < networkInterfaces.Length; i++)
         {
-            networkInterface = array2[i];
+            var networkInterface = networkInterfaces[i];
             if (networkInterface.NetworkInterfaceType == System.Net.NetworkInformation.NetworkInterfaceType.Ethernet)
             {
                 text = text + networkInterface.Description + "|";
@@ -1154,8 +1144,7 @@ internal partial class Module1
         }
 
         text += "|";
-        var result = text;
-        return result;
+        return text;
     }
 
     /// <summary>
@@ -1164,8 +1153,7 @@ internal partial class Module1
     internal static unsafe int InitInstance(CRenveRenApp* p)
     {
         WinAppInitInstance((CWinApp*)p);
-        var num = 1;
-        return num;
+        return 1;
     }
 
     internal static unsafe void DestroyApp(CRenveRenApp* p)
@@ -1300,10 +1288,10 @@ internal partial class Module1
                     // -1 without touching MUID.
                     if (ptr != null && ptr->id_month != 0 && ptr->query_cnt > 0)
                     {
-                        var mUID = new MUID();
+                        var muid = new MUID();
                         // Nothing is written back into the structure here. The return value only
                         // reports that the request was made.
-                        mUID.Get(ptr->id_month, ptr->query_cnt);
+                        muid.Get(ptr->id_month, ptr->query_cnt);
                         num = 0;
                     }
 
@@ -1720,8 +1708,7 @@ internal partial class Module1
         StringAssign((ATL.CStringT*)((nint)p + 20), (ATL.CStringT*)((nint)message + 20));
         *(int*)((nint)p + 36) = *(int*)((nint)message + 36);
         SetEntryId(p, GetEntryId(message));
-        var result = p;
-        return result;
+        return p;
     }
 
     /// <summary>
@@ -1756,8 +1743,7 @@ internal partial class Module1
 
     internal static unsafe int NoResult(CMAPIMessage* p)
     {
-        var result = 0;
-        return result;
+        return 0;
     }
 
     /// <summary>
@@ -1862,8 +1848,7 @@ internal partial class Module1
             delete(p);
         }
 
-        var result = num;
-        return result;
+        return num;
     }
 
     /// <summary>
@@ -1893,9 +1878,9 @@ internal partial class Module1
     {
         System.Net.Mail.SmtpClient? smtpClient = null;
         System.Net.Mail.MailMessage? mailMessage = null;
-        System.Net.Mail.MailAddress? mailAddress = null;
-        System.Net.Mail.MailAddress? mailAddress2 = null;
-        System.Net.Mail.Attachment? attachment2 = null;
+        System.Net.Mail.MailAddress? fromAddress = null;
+        System.Net.Mail.MailAddress? toAddress = null;
+        System.Net.Mail.Attachment? mailAttachment = null;
         var result = 0;
         // The file check only applies when body is non-null, because the attachment is ignored on
         // the login-check path. -2 is returned before any client is created, so nothing needs
@@ -1920,18 +1905,18 @@ internal partial class Module1
             {
                 // A malformed address makes MailAddress throw. The catch below turns that into -4
                 // with the exception text, before any connection is attempted.
-                mailAddress = new System.Net.Mail.MailAddress(new string(fromEMail));
-                mailAddress2 = new System.Net.Mail.MailAddress(new string(toEMail));
-                mailMessage = new System.Net.Mail.MailMessage(mailAddress, mailAddress2);
+                fromAddress = new System.Net.Mail.MailAddress(new string(fromEMail));
+                toAddress = new System.Net.Mail.MailAddress(new string(toEMail));
+                mailMessage = new System.Net.Mail.MailMessage(fromAddress, toAddress);
                 mailMessage.Body = new string(body);
                 mailMessage.Subject = new string(subject);
                 if (attachment != null)
                 {
                     // The Attachment constructor opens the file at this path. attachmentName only
                     // sets the file name shown to the recipient.
-                    attachment2 = new System.Net.Mail.Attachment(new string(attachment));
-                    attachment2.Name = new string(attachmentName);
-                    mailMessage.Attachments.Add(attachment2);
+                    mailAttachment = new System.Net.Mail.Attachment(new string(attachment));
+                    mailAttachment.Name = new string(attachmentName);
+                    mailMessage.Attachments.Add(mailAttachment);
                 }
 
                 smtpClient.Send(mailMessage);
@@ -1949,44 +1934,35 @@ internal partial class Module1
                 }
             }
         }
-        catch (System.Net.Mail.SmtpException ex2)
+        catch (System.Net.Mail.SmtpException ex)
         {
             // The message is converted to ANSI in unmanaged memory so that strncpy_s can copy it
             // into the caller's char buffer, cut to fit. errStringMaxLen is the whole buffer size,
             // terminator included. The temporary is freed whether or not errString is present.
-            var ptr = Marshal.StringToHGlobalAnsi(ex2.Message);
-            var ptr2 = (sbyte*)ptr.ToPointer();
+            var ptr = Marshal.StringToHGlobalAnsi(ex.Message);
             if (errString != null)
             {
-                strncpy_s(errString, (uint)errStringMaxLen, ptr2, _TRUNCATE);
+                strncpy_s(errString, (uint)errStringMaxLen, (sbyte*)ptr, _TRUNCATE);
             }
 
-            Marshal.FreeHGlobal((IntPtr)ptr2);
+            Marshal.FreeHGlobal(ptr);
             result = -4;
         }
-        catch (Exception ex3)
+        catch (Exception ex)
         {
-            var ptr = Marshal.StringToHGlobalAnsi(ex3.Message);
-            var ptr3 = (sbyte*)ptr.ToPointer();
+            var ptr = Marshal.StringToHGlobalAnsi(ex.Message);
             if (errString != null)
             {
-                strncpy_s(errString, (uint)errStringMaxLen, ptr3, _TRUNCATE);
+                strncpy_s(errString, (uint)errStringMaxLen, (sbyte*)ptr, _TRUNCATE);
             }
 
-            Marshal.FreeHGlobal((IntPtr)ptr3);
+            Marshal.FreeHGlobal(ptr);
             result = -4;
         }
 
         // Disposing the message also disposes its attachments, which releases the attachment file.
         // It runs after both the success and the failure paths.
-        if (mailMessage != null)
-        {
-            var disposable = mailMessage as IDisposable;
-            if (disposable != null)
-            {
-                disposable.Dispose();
-            }
-        }
+        mailMessage?.Dispose();
 
         smtpClient.Dispose();
         // result stays 0 only when the send or the login check returned without throwing.
@@ -1995,7 +1971,6 @@ internal partial class Module1
 
     internal static int _AfxInitManaged()
     {
-        var num = 0;
-        return num;
+        return 0;
     }
 }
