@@ -28,7 +28,7 @@ namespace NLOInstallerSvrAndFirewall
         static bool b_log = false;
         static bool ServiceExists(string name) =>
                     (ServiceController.GetServices().FirstOrDefault(
-                        serviceController => serviceController.ServiceName == name) != null) ? true : false;
+                        serviceController => serviceController.ServiceName == name) != null);
 
         static string RunCommandLine(string command_text)
         {
@@ -62,10 +62,10 @@ namespace NLOInstallerSvrAndFirewall
             {
                 arguments = @"/C netsh advfirewall firewall add rule name= ""LantalinCAM NLO Server"" dir=in action=allow program=""" + rlm_server + @""" protocol=tcp enable=yes";
                 DoLog(arguments);
-                output = RunCommandLine(arguments);
+                RunCommandLine(arguments);
                 arguments = @"/C netsh advfirewall firewall add rule name= ""LantalinCAM NLO Server"" dir=in action=allow program=""" + rlm_server + @""" protocol=udp enable=yes";
                 DoLog(arguments);
-                output = RunCommandLine(arguments);
+                RunCommandLine(arguments);
             }
         }
         static void DeleteService(string name)
@@ -76,7 +76,7 @@ namespace NLOInstallerSvrAndFirewall
             name = name.Replace(' ', '_');
             var arguments = @"/C sc delete "+name;
             DoLog(arguments);
-            var output = RunCommandLine(arguments);
+            RunCommandLine(arguments);
         }
         static void GetNLOServiceName(out string service_name, out string friendly_name, out string description)
         {
@@ -117,7 +117,7 @@ namespace NLOInstallerSvrAndFirewall
             // recognised.
             var arguments = @"/C sc create " + name + @" binpath= """+path+@""" start= delayed-auto";
             DoLog(arguments);
-            var output = RunCommandLine(arguments);
+            RunCommandLine(arguments);
             // The service command line built here replaces the bare binpath written by sc create,
             // adding the config folder, a log file beside the executable and the -service flag.
             // Example: path C:\S\rlm.exe gives "C:\S\rlm.exe" -c "C:\S" -dlog "C:\S\RLMLog.log"
