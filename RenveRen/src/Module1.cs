@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
@@ -1721,17 +1720,7 @@ internal partial class Module1
         if (*(int*)((nint)p + 40) != 0 && *(int*)((nint)message + 40) != 0 && *(int*)((nint)p + 40) == *(int*)((nint)message + 40) &&
             memcmp(*(void**)((nint)p + 44), *(void**)((nint)message + 44), (uint)(*(int*)((nint)p + 40))) == 0)
         {
-            int num;
-            if (StringCompare((ATL.CStringT*)((nint)p + 12), StringGet((ATL.CSimpleStringT*)((nint)message + 12))) == 0)
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-
-            result = num;
+            result = StringCompare((ATL.CStringT*)((nint)p + 12), StringGet((ATL.CSimpleStringT*)((nint)message + 12))) == 0 ? 1 : 0;
         }
         else
         {
